@@ -175,8 +175,7 @@ public class Controller : MonoBehaviour
 		int i = 0;
 		SetupSwarm();
 		
-		if(Application.platform == RuntimePlatform.IPhonePlayer)
-			StartCoroutine(Authenticate());
+		StartCoroutine(Authenticate());
 		Reset();
 	}
 	
@@ -676,8 +675,8 @@ public class Controller : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs after a short delay. Start calls it only on iOS, so its Android branch is reached only
-	/// when it is called from elsewhere.
+	/// Runs after a short delay. Start calls it on every platform; it signs in to the platform's
+	/// service.
 	/// </summary>
 	IEnumerator Authenticate()
 	{
@@ -1765,6 +1764,11 @@ public class Controller : MonoBehaviour
 
 	private void AddNotification(float time, String message)
 	{
+		NotificationServices.CancelAllLocalNotifications();
+		LocalNotification notification = new LocalNotification();
+		notification.fireDate = DateTime.Now.AddSeconds(time);
+		notification.alertBody = message;
+		NotificationServices.ScheduleLocalNotification(notification);
 	}
 
 	//Window manager

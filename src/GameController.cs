@@ -225,7 +225,7 @@ public class GameController : MonoBehaviour {
 		}
 		
 		if(Controller.SharedController()){
-		Controller.SharedController().SetTotalRainmaker(totalHydrants);
+		Controller.SharedController().SetTotalRainmaker(Controller.SharedController().GetTotalRainmaker());
 		}
 		
 	}
@@ -238,7 +238,7 @@ public class GameController : MonoBehaviour {
 	public void IncreasePlanes () {
 		totalPlanes += 1;
 		if(Controller.SharedController()){
-		Controller.SharedController().SetTotalSnowman(totalPlanes);
+		Controller.SharedController().SetTotalSnowman(Controller.SharedController().GetTotalSnowman());
 		}
 	}
 	
