@@ -27,6 +27,15 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if(!IsNull(obj)) Host.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
 		public static void DontDestroyOnLoad(Object obj) { GameObject go = obj as GameObject; (ReferenceEquals(go, null) ? ((Component)obj).gameObject : go).keep = true; }
 
+		// Every component of that type on an active object of the scene.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach(GameObject go in Host.objects)
+				if(go.activeInHierarchy) found.AddRange(go.components.FindAll(c => type.IsInstanceOfType(c)).ToArray());
+			return found.ToArray();
+		}
+
 		public static Object Instantiate(Object original) { return Host.Wake(Host.Copy((GameObject)original)); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
