@@ -115,13 +115,13 @@ public class GoatController : MonoBehaviour {
 		}
 	}
 	
-	// Thrown up by an explosion, then down, then idle again.
+	// Thrown up and back by an explosion, then down, then idle again.
 	public void Explode() {
 		if(hasDied) {
 			return;
 		}
 		state = GoatState.kGoatStateExploding;
-		transform.position += Vector3.up * 3f;
+		transform.position += Vector3.up * 3f - transform.forward * 3f;
 		StartCoroutine(FallDown());
 	}
 	
