@@ -34,7 +34,6 @@ public class MainMenuScript : MonoBehaviour {
 			UpdateEnergy();
 			return;
 		}
-		controller.isMissions = false;
 		controller.StartGamePlay(level);
 	}
 	

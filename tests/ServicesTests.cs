@@ -41,6 +41,40 @@ public class ServicesTests
 	}
 
 	[Fact]
+	public void MissionsCountWhatTheirLastLineNames()
+	{
+		Start();
+		C.isMissions = true;
+		Mission(1, 3);
+		Smash("Fence", 5);
+		Smash("Bench", 5);
+		Assert.Null(Label("MissionResult"));
+		Smash("Bench", 6);
+		Assert.Equal("Mission\nCompleted", Label("MissionResult"));
+
+		Mission(2, 1);
+		Smash("Tree", 5);
+		Smash("Person", 10);
+		Assert.Equal("Mission\nCompleted", Label("MissionResult"));
+
+		Mission(3, 11);
+		Smash("Person", 8);
+		Smash("Tree", 40);
+		Smash("Crate", 9);
+		Assert.Null(Label("MissionResult"));
+		Smash("Carrot", 1);
+		Assert.Equal("Mission\nCompleted", Label("MissionResult"));
+	}
+
+	static void Mission(int env, int number)
+	{
+		C.envNumber = env;
+		C.missionNumber = number;
+		C.StartGamePlay(env);
+		Host.Run(0.2f);
+	}
+
+	[Fact]
 	public void MissionFailsWhenTimeRunsOut()
 	{
 		Start();
