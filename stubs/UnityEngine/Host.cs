@@ -80,7 +80,7 @@ namespace UnityEngine
 					if(mb.routines.Contains(r) && frame >= r.frame && Due(r.at)) mb.Advance(r);
 				foreach(Routine r in mb.invokes.ToArray()) {
 					if(!mb.invokes.Contains(r) || !Due(r.at)) continue;
-					if(r.rate > 0f) r.at += r.rate; else mb.invokes.Remove(r);
+					r.at += r.rate;
 					Call(mb, r.method, new object[0]);
 				}
 			}

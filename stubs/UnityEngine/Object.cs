@@ -130,7 +130,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
@@ -177,14 +176,13 @@ namespace UnityEngine
 			r.frame = Host.frame + 1;
 		}
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Routine { method = methodName, at = Time.time + time, rate = repeatRate }); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	// A running coroutine, or a pending Invoke.
+	// A running coroutine, or a repeating invoke.
 	internal class Routine
 	{
 		public IEnumerator steps;
