@@ -150,6 +150,10 @@ public class RoundTests
 	[Fact]
 	public void ControlsMoveTheGoatOnlyOnceTheRoundIsUnderWay()
 	{
+		Start();
+		Do("click MainMenu Play 1", "wait 1", "button JumpButton");
+		Assert.Equal(GoatController.GoatState.kGoatStateIdle, Goat.State);
+
 		Start(RuntimePlatform.Android);
 		Do("click MainMenu Play 1", "wait 4", "button JumpButton", "stick 0 0.8", "wait 0.5");
 		Assert.Equal(GoatController.GoatState.kGoatStateIdle, Goat.State);
