@@ -22,19 +22,27 @@ public class MainMenuScript : MonoBehaviour {
 		rankLabel.text = "Rank: " + KTGameCenter.SharedCenter().highScoreRank;
 	}
 	
-	// A free round; levels 2 to 5 must be unlocked first, and a round costs one energy.
+	// A free round; levels 2 to 5 must be unlocked first.
 	void Play (int level) {
 		Controller controller = Controller.SharedController();
 		if(level > 1 && !controller.IsLevelUnlocked(level)) {
 			messageLabel.text = "Level " + level + " is locked";
 			return;
 		}
-		if(!controller.DecreaseEnergy()) {
-			messageLabel.text = "No energy left";
-			UpdateEnergy();
+		if(!SpendEnergy()) {
 			return;
 		}
 		controller.StartGamePlay(level);
+	}
+	
+	// A round costs one energy; with none left it says so and starts nothing.
+	bool SpendEnergy () {
+		if(Controller.SharedController().DecreaseEnergy()) {
+			return true;
+		}
+		messageLabel.text = "No energy left";
+		UpdateEnergy();
+		return false;
 	}
 	
 	// Shows each mission of the environment as locked or with its stars.
@@ -56,9 +64,7 @@ public class MainMenuScript : MonoBehaviour {
 			messageLabel.text = "Mission " + mission + " is locked";
 			return;
 		}
-		if(!controller.DecreaseEnergy()) {
-			messageLabel.text = "No energy left";
-			UpdateEnergy();
+		if(!SpendEnergy()) {
 			return;
 		}
 		controller.isMissions = true;
