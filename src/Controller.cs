@@ -1437,8 +1437,8 @@ public class Controller : MonoBehaviour
 	
 	/// <summary>
 	/// The kills passed in are added to the stored total. On iOS only the highest tier reached is
-	/// submitted on each call. On Android the new running total is passed as the increment to all
-	/// five achievements.
+	/// submitted on each call. On Android the kills passed in are added as steps to all five
+	/// achievements.
 	/// </summary>
 	public void SetTotalKills(int kills)
 	{
@@ -1491,7 +1491,7 @@ public class Controller : MonoBehaviour
 	{
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			PlayGameServices.incrementAchievement(key, kills);
+			PlayGameServices.incrementAchievement(key, kills - GetTotalKills());
 		}
 	}
 	

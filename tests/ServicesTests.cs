@@ -164,6 +164,8 @@ public class ServicesTests
 		Host.Step();
 		Assert.Contains("ACHIEVEMENT_ID_THOUSAND", PlayGameServices.unlocked);
 		Assert.Equal(30, PlayGameServices.steps["CgkI9t63yvISEAIQCA"]);
+		C.SetTotalKills(5);
+		Assert.Equal(35, PlayGameServices.steps["CgkI9t63yvISEAIQBA"]);
 	}
 
 	[Fact]
