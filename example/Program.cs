@@ -32,6 +32,7 @@ public static class Program
 		stick = null;
 		Application.platform = platform;
 		PlayerPrefs.Open(prefs);
+		PlayGameServices.Open(prefs + ".playgames");
 		Scenes.Register(pro);
 		Application.LoadLevel("FirstScene");
 		Frame();

@@ -1,9 +1,11 @@
 // Stand-in for Prime31's Play Game Services plug-in (Android sign-in, leaderboards, achievements):
-// one local player, leaderboards and achievements kept in memory. Answers reach the game on the
-// next frame through GPGManager's events; all but sign-in need the player signed in.
+// one local player, whose leaderboards and achievements outlive the program in a text file, as on
+// the server. Answers reach the game on the next frame through GPGManager's events; all but sign-in
+// need the player signed in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public enum GPGLeaderboardTimeScope { AllTime, GPGLeaderboardTimeScopeAllTime = AllTime }
@@ -50,6 +52,7 @@ public static class PlayGameServices
 	const string playerId = "local-player";
 	const string notSignedIn = "The player is not signed in";
 	static bool signedIn;
+	static string file;
 	// Stand-in API: when set, sign-in fails with this error.
 	public static string signInError;
 	// The local player's best on each leaderboard, unlocked achievements and steps taken.
@@ -64,6 +67,30 @@ public static class PlayGameServices
 		leaderboards.Clear();
 		unlocked.Clear();
 		steps.Clear();
+		file = null;
+	}
+
+	// Stand-in API: the host names the file that keeps the player's boards, achievements and steps.
+	public static void Open(string path)
+	{
+		file = path;
+		if(!File.Exists(path)) return;
+		foreach(string line in File.ReadAllLines(path)) {
+			string[] f = line.Split('\t');
+			if(f[0] == "board") leaderboards[f[1]] = long.Parse(f[2]);
+			else if(f[0] == "steps") steps[f[1]] = int.Parse(f[2]);
+			else unlocked.Add(f[1]);
+		}
+	}
+
+	static void Save()
+	{
+		if(file == null) return;
+		List<string> lines = new List<string>();
+		foreach(KeyValuePair<string, long> kv in leaderboards) lines.Add("board\t" + kv.Key + "\t" + kv.Value);
+		foreach(KeyValuePair<string, int> kv in steps) lines.Add("steps\t" + kv.Key + "\t" + kv.Value);
+		foreach(string id in unlocked) lines.Add("unlocked\t" + id);
+		File.WriteAllLines(file, lines);
 	}
 
 	public static void authenticate()
@@ -82,6 +109,7 @@ public static class PlayGameServices
 		if(!signedIn) { Host.Later(() => GPGManager.NotSubmitted(leaderboardId, notSignedIn)); return; }
 		long best;
 		if(!leaderboards.TryGetValue(leaderboardId, out best) || score > best) leaderboards[leaderboardId] = score;
+		Save();
 		Dictionary<string, object> report = new Dictionary<string, object> { { "leaderboardId", leaderboardId }, { "score", score } };
 		Host.Later(() => GPGManager.Submitted(leaderboardId, report));
 	}
@@ -100,6 +128,7 @@ public static class PlayGameServices
 	{
 		if(!signedIn) { Host.Later(() => GPGManager.NotUnlocked(achievementId, notSignedIn)); return; }
 		bool newly = unlocked.Add(achievementId);
+		Save();
 		Host.Later(() => GPGManager.Unlocked(achievementId, newly));
 	}
 
@@ -109,6 +138,7 @@ public static class PlayGameServices
 		int taken;
 		steps.TryGetValue(achievementId, out taken);
 		steps[achievementId] = taken + numSteps;
+		Save();
 		Host.Later(() => GPGManager.Incremented(achievementId));
 	}
 }

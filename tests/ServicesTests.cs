@@ -104,6 +104,8 @@ public class ServicesTests
 		Assert.Equal(score, PlayGameServices.leaderboards["board.highscore"]);
 		Assert.Equal(7 + kills, PlayGameServices.leaderboards["board.totalkills"]);
 		Assert.Equal(score, PlayGameServices.leaderboards["board.totalscore"]);
+		Start(RuntimePlatform.Android, keepSaves: true, run: 1f);
+		Assert.Equal("Rank: 1", Label("RankLabel"));
 
 		Start(RuntimePlatform.IPhonePlayer);
 		Do("click MainMenu Play 1", "wait 7.2", "button BombButton", "wait 5", "wait 180");
