@@ -463,9 +463,9 @@ public class GameController : MonoBehaviour {
 		GoatController.SharedController().CreateRagdoll();
 		if(AdManager.SharedController()){
 		Controller.SharedController().CheckForChartboostVideo();
+		}
 			
 		CalculateAndSubmitScore();
-		}
 	}
 
     void On_JoystickMoveStart(MovingJoystick move)

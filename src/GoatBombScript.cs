@@ -33,9 +33,9 @@ public class GoatBombScript : MonoBehaviour {
 			obj.SetActive(true);
 			
 			// Removal at 1.5 seconds must stay after the damage at 1.0 second, because destroying
-			// the bomb stops its coroutines.
+			// the bomb stops its coroutines; the effect's removal runs on GameController instead.
 			StartCoroutine(RemoveObject(1.5f));
-			StartCoroutine(EndExplosion(2.5f, obj));
+			GameController.SharedController().StartCoroutine(EndExplosion(2.5f, obj));
 			StartCoroutine(StartExplosion());
 		}
 		

@@ -61,6 +61,8 @@ public class RoundTests
 		Do("wait 1.1");
 		Assert.Equal(near, all.Select(o => o.isHit).ToArray());
 		Assert.True(int.Parse(Label("ScoreLabel")) > 0);
+		Do("wait 1.5");
+		Assert.Null(GameObject.Find("BombEffect(Clone)"));
 
 		for(int i = 0; i < 3; i++) Do("wait 0.5", "button BombButton", "wait 4.5");
 		Assert.Equal("0", Label("BombsLabel"));

@@ -35,8 +35,12 @@ public class ServicesTests
 		C.UnlockMission(12);
 		C.missionNumber = 12;
 		C.StartGamePlay(2);
-		Do("wait 0.2", "click MissionStartWindow StartMission");
+		Do("wait 0.2");
+		Object.Destroy(AdManager.SharedController().gameObject);
+		Do("click MissionStartWindow StartMission");
+		int total = C.GetTotalScore();
 		Smash("Hydrant", 30);
+		Assert.True(C.GetTotalScore() > total);
 		Assert.Equal(100f, KTGameCenter.SharedCenter().achievements["com.goat.unlimited.people"]);
 	}
 
