@@ -1314,8 +1314,8 @@ public class Controller : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Reads only the first character after "iPhone OS ", so it yields a single digit. It returns 0
-	/// when that character is not a digit.
+	/// Reads the major version, the number after "iPhone OS " up to the first dot. It returns 0
+	/// when that is not a number.
 	/// </summary>
 	public float iOSVersion
 	{
@@ -1325,7 +1325,7 @@ public class Controller : MonoBehaviour
 			
 			string stringSystem = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
 			
-			float.TryParse(stringSystem.Substring(0, 1), out ver);
+			float.TryParse(stringSystem.Split('.')[0], out ver);
 			return ver;
 		}
 	}
@@ -1374,9 +1374,9 @@ public class Controller : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The score is added to the running total, not a replacement for it. The level achievements
-	/// are checked only on the exact level reached after this addition, so the check repeats on
-	/// every later call made at that level.
+	/// The score is added to the running total, not a replacement for it. After this addition the
+	/// achievement of every milestone level reached so far is sent, so it is sent again on every
+	/// later call.
 	/// </summary>
 	public void SetTotalScore(int score)
 	{
@@ -1384,7 +1384,7 @@ public class Controller : MonoBehaviour
 		SaveValue(totalScoreKey, score);
 		
 		int level = GetLevel();
-		if(level == 5)
+		if(level >= 5)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
@@ -1395,7 +1395,7 @@ public class Controller : MonoBehaviour
 				PlayGameServices.unlockAchievement("CgkI9t63yvISEAIQCQ", true);
 			}
 		}
-		else if(level == 10)
+		if(level >= 10)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
@@ -1406,7 +1406,7 @@ public class Controller : MonoBehaviour
 				PlayGameServices.unlockAchievement("CgkI9t63yvISEAIQCg", true);
 			}
 		}
-		else if(level == 15)
+		if(level >= 15)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
@@ -1417,7 +1417,7 @@ public class Controller : MonoBehaviour
 				PlayGameServices.unlockAchievement("CgkI9t63yvISEAIQCw", true);
 			}
 		}
-		else if(level == 50)
+		if(level >= 50)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
@@ -1436,7 +1436,7 @@ public class Controller : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The kills passed in are added to the stored total. On iOS only the highest tier reached is
+	/// The kills passed in are added to the stored total. On iOS every tier reached so far is
 	/// submitted on each call. On Android the kills passed in are added as steps to all five
 	/// achievements.
 	/// </summary>
@@ -1450,28 +1450,28 @@ public class Controller : MonoBehaviour
 				KTGameCenter.SharedCenter().SubmitAchievement(100, "com.goat.unlimited.fivethousand.kills", true);
 			}
 		}
-		else if(kills >= 1000)
+		if(kills >= 1000)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
 				KTGameCenter.SharedCenter().SubmitAchievement(100, "com.goat.unlimited.thousand.kills", true);
 			}
 		}
-		else if(kills >= 500)
+		if(kills >= 500)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
 				KTGameCenter.SharedCenter().SubmitAchievement(100, "com.goat.unlimited.fivehundred.kills", true);
 			}
 		}
-		else if(kills >= 300)
+		if(kills >= 300)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
 				KTGameCenter.SharedCenter().SubmitAchievement(100, "com.goat.unlimited.threehundred.kills", true);
 			}
 		}
-		else if(kills >= 100)
+		if(kills >= 100)
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{

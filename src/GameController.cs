@@ -325,7 +325,7 @@ public class GameController : MonoBehaviour {
 		}
 		
 		} else {
-		if(Controller.SharedController().isMissions) {
+		if(Controller.SharedController() && Controller.SharedController().isMissions) {
 				// Time stays at or below zero every frame after it runs out; checking whether the
 				// window is already active keeps the end sequence and score submission to a single
 				// run.
@@ -561,7 +561,7 @@ public class GameController : MonoBehaviour {
 		explosionEffect.SetActive(false);
 		explosionEffect.transform.position = obj.transform.position;
 		explosionEffect.SetActive(true);
-		StartCoroutine(RemoveExplosion(3.0f));
+		StartCoroutine("RemoveExplosion", 3.0f);
 		StartCoroutine(RemoveExplosive(obj, 1f));		
 	}
 
@@ -594,7 +594,7 @@ public class GameController : MonoBehaviour {
 			SoundManager.SharedController().PlayPoopSound();
 		} else if(canPlaceBomb){
 			countingLabel.text = "Sorry, you only get\n 4 per round";
-			if(Controller.SharedController().isProVersion) {
+			if(Controller.SharedController() && (Controller.SharedController().IsUnlimitedDynamitePurchased() || Controller.SharedController().isProVersion)) {
 			countingLabel.text = "Sorry, you only get\n 8 per round";
 			}
 			StartCoroutine(RemoveMsg());

@@ -154,7 +154,7 @@ public class ServicesTests
 		Assert.True(achieved.ContainsKey("com.goat.unlimited.hundred.kills"));
 		C.SetTotalKills(400);
 		Assert.True(achieved.ContainsKey("com.goat.unlimited.fivehundred.kills"));
-		Assert.False(achieved.ContainsKey("com.goat.unlimited.threehundred.kills"));
+		Assert.True(achieved.ContainsKey("com.goat.unlimited.threehundred.kills"));
 
 		Play();
 		Game.UpdateScore(1200, "Tower");

@@ -180,7 +180,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		static MethodInfo Method(Type type, string name, int count)
+		internal static MethodInfo Method(Type type, string name, int count)
 		{
 			string key = type.FullName + "." + name + count;
 			MethodInfo method;

@@ -158,15 +158,21 @@ namespace UnityEngine
 			return mb;
 		}
 
-		public void StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine) { Begin(new Routine { steps = routine }); }
+
+		public void StartCoroutine(string methodName, object value)
 		{
-			Routine r = new Routine { steps = routine };
+			Begin(new Routine { steps = (IEnumerator)Host.Method(GetType(), methodName, 1).Invoke(this, new object[] { value }), method = methodName });
+		}
+
+		// As in Unity, only coroutines started by name stop here.
+		public void StopCoroutine(string methodName) { routines.RemoveAll(r => r.method == methodName); }
+
+		void Begin(Routine r)
+		{
 			routines.Add(r);
 			Advance(r);
 		}
-
-		// As in Unity, only coroutines started by name stop here; the game starts none by name.
-		public void StopCoroutine(string methodName) { }
 
 		internal void Advance(Routine r)
 		{
