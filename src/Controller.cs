@@ -172,7 +172,6 @@ public class Controller : MonoBehaviour
 		androidTotalKillsKey = androidTotalKills;
 		androidTotalScoreKey = androidTotalScore;
 		
-		int i = 0;
 		SetupSwarm();
 		
 		StartCoroutine(Authenticate());
@@ -562,36 +561,36 @@ public class Controller : MonoBehaviour
 		if(scores.Count > 0)
 		{
 			bool	found = false;
-			foreach(GPGScore tmp in scores)
+			foreach(GPGScore score in scores)
 			{
 				// Only the local player's entry is used. Its rank is cached for the menus. When
 				// shouldAdd is set, the session amount is added to the stored value and
 				// resubmitted, because these boards accumulate totals.
-				if(tmp.playerId == PlayGameServices.getLocalPlayerInfo().playerId)
+				if(score.playerId == PlayGameServices.getLocalPlayerInfo().playerId)
 				{
-					if(tmp.leaderboardId.Equals(androidTotalScoreKey))
+					if(score.leaderboardId.Equals(androidTotalScoreKey))
 					{
-						KTGameCenter.SharedCenter().totalScoreRank = (int)tmp.rank;
+						KTGameCenter.SharedCenter().totalScoreRank = (int)score.rank;
 						UpdateRanksInScene();
 						if(shouldAdd)
 						{
 							print ("submit killings add= "+killingsScore);		
-							PlayGameServices.submitScore(tmp.leaderboardId, tmp.value + totalScore);
+							PlayGameServices.submitScore(score.leaderboardId, score.value + totalScore);
 						}
 					}
-					else if(tmp.leaderboardId.Equals(androidTotalKillsKey))
+					else if(score.leaderboardId.Equals(androidTotalKillsKey))
 					{
-						KTGameCenter.SharedCenter().killingsRank = (int)tmp.rank;
+						KTGameCenter.SharedCenter().killingsRank = (int)score.rank;
 						UpdateRanksInScene();
 						if(shouldAdd)
 						{
 							print ("submit total add= "+totalScore);		
-							PlayGameServices.submitScore(tmp.leaderboardId, tmp.value + killingsScore);
+							PlayGameServices.submitScore(score.leaderboardId, score.value + killingsScore);
 						}
 					}
-					else if(tmp.leaderboardId.Equals(androidHighScoreKey))
+					else if(score.leaderboardId.Equals(androidHighScoreKey))
 					{
-						KTGameCenter.SharedCenter().highScoreRank = (int)tmp.rank;
+						KTGameCenter.SharedCenter().highScoreRank = (int)score.rank;
 						UpdateRanksInScene();
 					}
 					
@@ -749,9 +748,7 @@ public class Controller : MonoBehaviour
 			key = level4Key;
 		else if(level == 5)
 			key = level5Key;
-		bool ret = PlayerPrefs.HasKey(key);
-		
-		return ret;
+		return PlayerPrefs.HasKey(key);
 	}
 	
 	public int GetScore()
@@ -1724,18 +1721,18 @@ public class Controller : MonoBehaviour
 		
 		count--;
 		
-		bool	gameoover = true;
+		bool	hasEnergy = true;
 		if(count < 0)
 		{
 			count = 0;
-			gameoover = false;
+			hasEnergy = false;
 		}
 		
 		SaveValue(energyKey, count);
 		
 		// Called after every spend so the "full" notice reflects the new energy level.
 		ScheduleLocalNotification();
-		return gameoover;
+		return hasEnergy;
 	}
 	
 	/// <summary>
