@@ -59,8 +59,7 @@ public class GameController : MonoBehaviour {
 		Controller.SharedController().listener.enabled = false;
 		int energyCount = Controller.SharedController().GetEnergyCount();
 		// Energy fills the health bar in eighths, e.g. 4 energy gives a bar value of 0.5.
-		float enVal = energyCount/8.0f;
-		healthBar.value = enVal;
+		healthBar.value = energyCount/8.0f;
 		
 		int missionNo = Controller.SharedController().missionNumber;
 			string missionName = string.Empty;
@@ -107,12 +106,12 @@ public class GameController : MonoBehaviour {
 		}
 				// The time is cast to int before dividing, so 95.7 seconds shows as "01:35" and
 				// 180 as "03:00".
-				int temp = (int)time/60;
-		int temp1 = (int)time%60;
-		string tempStr = temp.ToString("00");
-		string tempStr1 = temp1.ToString("00");
+				int minutes = (int)time/60;
+		int seconds = (int)time%60;
+		string minutesText = minutes.ToString("00");
+		string secondsText = seconds.ToString("00");
 		
-		timeLabel.text = string.Empty + tempStr + ":" + tempStr1;
+		timeLabel.text = string.Empty + minutesText + ":" + secondsText;
 		score = 0;
 		msgLabel.gameObject.SetActive(false);
 		bonusLabel.gameObject.SetActive(false);
@@ -193,7 +192,7 @@ public class GameController : MonoBehaviour {
 		// Switched off and on again so the label is re-enabled even if it is already showing.
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideMsgLabel());
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
 	
@@ -206,7 +205,7 @@ public class GameController : MonoBehaviour {
 		msgLabel.text = "Time Reduced";
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideMsgLabel());
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
 	
@@ -272,14 +271,13 @@ public class GameController : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator HideLoadingLabel () {
+	IEnumerator HideMsgLabel () {
 		yield return new WaitForSeconds(1f);
 		msgLabel.gameObject.SetActive(false);
 	}
 	
 	IEnumerator RemoveLoadingLabel () {
-		float waitTime = 7f;
-		yield return new WaitForSeconds(waitTime);
+		yield return new WaitForSeconds(7f);
 		if(loadingLabel.gameObject.activeSelf){
 			loadingLabel.gameObject.SetActive(false);
 		}
@@ -303,12 +301,12 @@ public class GameController : MonoBehaviour {
 		}
 		time -= Time.deltaTime;
 		if(time >= 0.0f) {
-			int temp = (int)time/60;
-		int temp1 = (int)time%60;
-		string tempStr = temp.ToString("00");
-		string tempStr1 = temp1.ToString("00");
+			int minutes = (int)time/60;
+		int seconds = (int)time%60;
+		string minutesText = minutes.ToString("00");
+		string secondsText = seconds.ToString("00");
 		
-		timeLabel.text = string.Empty + tempStr + ":" + tempStr1;
+		timeLabel.text = string.Empty + minutesText + ":" + secondsText;
 		
 		// (int)time stays at 30 for a whole second of frames, so the flag keeps the warning to one
 		// play.
