@@ -403,7 +403,7 @@ public class GameController : MonoBehaviour {
 			Controller.totalScore = score;
 			PlayGameServices.submitScore(Controller.androidHighScoreKey, score);
 			Controller.currentLeaderboardId = Controller.androidHighScoreKey;
-			PlayGameServices.loadScoresForLeaderboard(Controller.androidHighScoreKey, GPGLeaderboardTimeScope.GPGLeaderboardTimeScopeAllTime, false, false);	
+			PlayGameServices.loadScoresForLeaderboard(Controller.androidHighScoreKey, GPGLeaderboardTimeScope.AllTime, false, false);	
 			}
 		}
 		

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-public enum GPGLeaderboardTimeScope { AllTime, GPGLeaderboardTimeScopeAllTime = AllTime }
+public enum GPGLeaderboardTimeScope { AllTime }
 
 public class GPGPlayerInfo
 {
